@@ -13,7 +13,8 @@ namespace CustomQueriesEntityFramework.Tests
         static string Name(string name, DateTime birth, string nationality) =>
             $"{name} ; Birthdate: {birth.ToShortDateString()}; Nationality: {nationality} {NL}";
 
-        static readonly string John = Name("John Smith", new DateTime(1980, 5, 17), "British") + $"Address: Baker Street, London NW1 {NL}";
+        static readonly string JohnName = Name("John Smith", new DateTime(1980, 5, 17), "British");
+        static readonly string John = JohnName + $"Address: Baker Street, London NW1 {NL}";
         static readonly string Mary = Name("Mary Jones", new DateTime(1975, 1, 2), "British");
         static readonly string MaryJoined = Mary + $"Address: ,   {NL}";
         static readonly string Hans = Name("Hans Schmidt", new DateTime(1990, 12, 24), "German") + $"Address: Hauptstrasse, Berlin 10115 {NL}";
@@ -60,6 +61,6 @@ namespace CustomQueriesEntityFramework.Tests
         public void RawSQLQueryWithCustomObjectWithWhere() => Check<InvalidOperationException>(q => q.RawSQLQueryWithCustomObjectWithWhere(), John, MaryJoined);
 
         [Fact]
-        public void RawSQLQueryFailing() => Check<NullReferenceException>(q => q.RawSQLQueryFailing(), Name("John Smith", new DateTime(1980, 5, 17), "British"));
+        public void RawSQLQueryFailing() => Check<NullReferenceException>(q => q.RawSQLQueryFailing(), JohnName);
     }
 }
